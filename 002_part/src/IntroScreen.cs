@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections;
+
+public class IntroScreen : MonoBehaviour {
+
+	public string sceneToLoadNext = "Game";
+	public float  waitTime = 1f;
+
+	void Start () 
+	{
+		NativeCodeBridge.Init();
+		StartCoroutine(ShowLevelClearScreen());
+	}
+	
+	/// PRIVATE ///
+	IEnumerator ShowLevelClearScreen () 
+	{
+		yield return new WaitForSeconds(waitTime);
+		Application.LoadLevel(sceneToLoadNext);
+	}
+}
