@@ -2,13 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public enum DebrisSpawnerType {
-	GameScene,
-	HellMode,
-	Credits,
-	Tutorial
-}
-
 public class DebrisSpawner : MonoBehaviour {
 	#region Public
 	public DebrisSpawnerType type;
@@ -91,7 +84,7 @@ public class DebrisSpawner : MonoBehaviour {
 	
 	void Update() {
 		if(started) {
-			if(type == DebrisSpawnerType.GameScene || type == DebrisSpawnerType.HellMode) {
+			if(type == DebrisSpawnerType.Normal || type == DebrisSpawnerType.HellMode) {
 				Spawn();
 				SpawnMeteor();
 				SpawnMines();
@@ -165,7 +158,7 @@ public class DebrisSpawner : MonoBehaviour {
 				}
 			}
 
-			if(type == DebrisSpawnerType.GameScene) {
+			if(type == DebrisSpawnerType.Normal) {
 				if(score > highestScore) {
 					// The best score is kept in raw score units and divided by 100 only for
 					// display.
@@ -467,7 +460,7 @@ public class DebrisSpawner : MonoBehaviour {
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_hellmode100secs", "100");
 			}
 				
-			if(type == DebrisSpawnerType.GameScene && PlayerPrefs.GetInt("AchievedSurvivor") == 0) {
+			if(type == DebrisSpawnerType.Normal && PlayerPrefs.GetInt("AchievedSurvivor") == 0) {
 				PlayerPrefs.SetInt("AchievedSurvivor", 1);
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_survived100secsnormalmode", "100");
 			}
@@ -481,7 +474,7 @@ public class DebrisSpawner : MonoBehaviour {
 			}
 			
 			//NORMAL MODE
-			if(type == DebrisSpawnerType.GameScene && PlayerPrefs.GetInt("AchievedSpaceWalker") == 0) {
+			if(type == DebrisSpawnerType.Normal && PlayerPrefs.GetInt("AchievedSpaceWalker") == 0) {
 				PlayerPrefs.SetInt("AchievedSpaceWalker", 1);
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_survived500secsnormalmode", "100");
 			}
@@ -495,7 +488,7 @@ public class DebrisSpawner : MonoBehaviour {
 			}
 			
 			//NORMAL MODE
-			if(type == DebrisSpawnerType.GameScene && PlayerPrefs.GetInt("AchievedGoingTheDistance") == 0) {
+			if(type == DebrisSpawnerType.Normal && PlayerPrefs.GetInt("AchievedGoingTheDistance") == 0) {
 				PlayerPrefs.SetInt("AchievedGoingTheDistance", 1);
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_survived1000secsnormalmode", "100");
 			}
@@ -509,14 +502,14 @@ public class DebrisSpawner : MonoBehaviour {
 			}
 			
 			//NORMAL MODE
-			if(type == DebrisSpawnerType.GameScene && PlayerPrefs.GetInt("AchievedOneWithTheVoid") == 0) {
+			if(type == DebrisSpawnerType.Normal && PlayerPrefs.GetInt("AchievedOneWithTheVoid") == 0) {
 				PlayerPrefs.SetInt("AchievedOneWithTheVoid", 1);
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_survived5000secsnormalmode", "100");
 			}
 		}
 		
 		if(score > 1000000) {
-			if(type == DebrisSpawnerType.GameScene && PlayerPrefs.GetInt("AchievedAcrossTheUniverse") == 0) {
+			if(type == DebrisSpawnerType.Normal && PlayerPrefs.GetInt("AchievedAcrossTheUniverse") == 0) {
 				PlayerPrefs.SetInt("AchievedAcrossTheUniverse", 1);
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_survived10000secsnormalmode", "100");
 			}

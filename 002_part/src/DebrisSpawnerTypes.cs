@@ -10,7 +10,7 @@ public enum DebrisSpawnerType {Normal, Credits, HellMode, Tutorial};
 /// <summary>
 /// There are two general powerup types that need to be added to the game.
 /// </summary>
-public enum PowerUpType {FireExtenguisher, Capsule, SpaceRox};
+public enum PowerUpType {FireExtinguisher, Capsule, SpaceRox};
 
 /// <summary>
 /// debris type.  These are the various debris types that can be spawned in the Debris Spawner class.

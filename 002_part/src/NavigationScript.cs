@@ -7,7 +7,7 @@ using UnityEngine;
 /// 
 /// Start Normal Game | Start Hell Game | Buy Capsule | Buy Fire Extinguisher | Buy Moon Rox | Share | Rate | Credits | Info | Restore
 /// </summary>
-public enum ButtonType {LevelLoader, Back,  Hell, BuyCapsule, BuyExtinguisher, BuySpaceRox, Share, Rate, Credits, Restore, NoAds, Settings, Tutorial, Pause, Music, Sound, LeaveGame, Leaderboard, Achievements};
+public enum ButtonType {Home, Back,  Hell, BuyCapsule, BuyExtinguisher, BuySpaceRox, Share, Rate, Credits, Restore, NoAds, Settings, Tutorial, Pause, Music, Sound, LeaveGame, Leaderboard, Achievements};
 
 /// <summary>
 /// The cheat buttons associated with Space Rox
