@@ -62,9 +62,9 @@ public class Debris : MonoBehaviour {
 				if(type == debrisType.meteor) {
 					int meteorsDodged = PlayerPrefs.GetInt("MeteorsDodged");
 					PlayerPrefs.SetInt("MeteorsDodged", meteorsDodged + 1);
-					// The check reads the count from before this increment, so the achievement
-					// fires on the sixth dodged meteor; the flag stops it repeating.
-					if(meteorsDodged == 5 && PlayerPrefs.GetInt("AchievedFastReflexes") == 0) {
+					// The check reads the count from before this increment, so 4 means this is the
+					// fifth dodged meteor; the flag stops it repeating.
+					if(meteorsDodged == 4 && PlayerPrefs.GetInt("AchievedFastReflexes") == 0) {
 						AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_dodged5meteorite", "100");
 						PlayerPrefs.SetInt("AchievedFastReflexes", 1);
 					}

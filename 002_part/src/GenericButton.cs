@@ -155,7 +155,7 @@ public class GenericButton : MonoBehaviour {
 		/// HELL ///
 		if (type == ButtonType.Hell)
 		{
-			if (PlayerPrefs.GetInt("HasBeenInstalledBefore") == 13)
+			if (PlayerPrefs.GetInt("HasBeenInstalledBefore") == controller.GAME_COUNT_BEFORE_HELL_MODE + 1)
 				hellModeMessage.SetActive(false);
 
 			if (myRenderer.sprite == hellModeOff)
