@@ -252,6 +252,7 @@ public static class Scenes
 		GameObject title = Make("title", startMenu, sprite: "title");
 		RandomizingMessage message = Make("random_message", startMenu, sprite: "message_1").AddComponent<RandomizingMessage>();
 		message.messages = Arts("message_", 3);
+		message.GetComponent<SpriteRenderer>().sprite = message.messages[0];
 		GenericButton hell = Button(ButtonType.Hell, startMenu);
 		Button(ButtonType.Tutorial, startMenu);
 		GenericButton credits = Button(ButtonType.Credits, startMenu);
