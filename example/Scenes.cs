@@ -210,8 +210,6 @@ public static class Scenes
 		spawner.numberOfSpawnPointsPerPhase = new[] { 1, 1, 2, 2, 3 };
 		spawner.minSpawnIntervalsForEachPhase = new[] { 1.2f, 1.0f, 0.9f, 0.8f, 0.6f };
 		spawner.maxSpawnIntervalsForEachPhase = new[] { 2.0f, 1.8f, 1.5f, 1.3f, 1.0f };
-		spawner.minBatchIntervalsForEachPhase = spawner.minSpawnIntervalsForEachPhase;
-		spawner.maxBatchIntervalsForEachPhase = spawner.maxSpawnIntervalsForEachPhase;
 		spawner.meteorChanceToSpawn = 30;
 		spawner.mineChanceToSpawn = 20;
 		spawner.soundSource = tick;
