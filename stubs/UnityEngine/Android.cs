@@ -14,7 +14,7 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args)
 		{
-			Host.Log.Add(methodName + "(" + string.Join(", ", args) + ")");
+			Host.Record(methodName, args);
 		}
 	}
 }

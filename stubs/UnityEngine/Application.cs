@@ -23,7 +23,7 @@ namespace UnityEngine
 		/// <summary>A call to the web page's script: recorded in the host's log.</summary>
 		public static void ExternalCall(string functionName, params object[] args)
 		{
-			Host.Log.Add(functionName + "(" + string.Join(", ", args) + ")");
+			Host.Record(functionName, args);
 		}
 	}
 

@@ -21,6 +21,11 @@ namespace UnityEngine
 		/// <summary>Every call that left the game: the web page's and the Android plugin's.</summary>
 		public static readonly List<string> Log = new List<string>();
 
+		internal static void Record(string name, object[] args)
+		{
+			Log.Add(name + "(" + string.Join(", ", args) + ")");
+		}
+
 		/// <summary>The objects of the loaded scene (not prefabs, not destroyed).</summary>
 		public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(o => o.inScene).ToList(); } }
 
