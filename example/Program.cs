@@ -10,6 +10,7 @@ public static class Program
 {
 	const string Usage = "commands: wait S | tap [S] | swipe up|down | click NAME | key NAME | type TEXT | background | prefs";
 	static int logged;
+	static bool loaded;
 	static HashSet<string> visible = new HashSet<string>();
 
 	public static void Main(string[] args)
@@ -51,9 +52,12 @@ public static class Program
 		visible = Visible();
 	}
 
+	/// <summary>One frame; notes whether it ended by loading a level.</summary>
 	public static void Frame()
 	{
+		List<GameObject> scene = Scenes.Built;
 		Host.Frame();
+		loaded = Scenes.Built != scene;
 		Flush();
 	}
 
@@ -121,15 +125,20 @@ public static class Program
 			default:
 				return Usage;
 		}
+		if (loaded)
+			Frame(); // the engine starts a loaded scene before it draws it
 		return Status();
 	}
 
-	/// <summary>Presses the tap area, holds it (moving the pointer by dy pixels in that time), releases.</summary>
+	/// <summary>Presses the tutorial board while it takes touches, else the tap area; holds it (moving the
+	/// pointer by dy pixels in that time), releases.</summary>
 	static void Press(float seconds, float dy)
 	{
+		GameObject board = GameObject.Find("Tutorial");
+		GameObject target = board && board.collider2D.enabled ? board : Scenes.TapArea;
 		Vector3 start = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		Input.mousePosition = start;
-		Scenes.TapArea.SendMessage("OnMouseDown");
+		target.SendMessage("OnMouseDown");
 		Flush();
 		int frames = (int)Math.Round(seconds * 60);
 		for (int i = 1; i <= frames; i++)
@@ -137,7 +146,7 @@ public static class Program
 			Input.mousePosition = start + new Vector3(0, dy * i / frames, 0);
 			Frame();
 		}
-		Scenes.TapArea.SendMessage("OnMouseUp");
+		target.SendMessage("OnMouseUp");
 		Flush();
 		Frame();
 	}

@@ -34,11 +34,12 @@ public class JobTests
 		SpriteRenderer board = Controller.tutorialMaster.tutorialBoard;
 		Assert.True(Shown("tutorial_board"));
 		Assert.False(Controller.started);
-		Program.Do("click Tutorial");
+		Program.Do("tap");
 		Assert.Equal("tutorial_2", board.sprite.name);
-		Program.Do("click Tutorial");
-		Program.Do("click Tutorial");
+		Program.Do("tap");
+		Program.Do("tap");
 		Assert.False(Shown("tutorial_board"));
+		Assert.False(Controller.started);
 		Program.Do("tap");
 		Assert.True(Controller.started);
 
@@ -192,7 +193,9 @@ public class JobTests
 	{
 		Start(Android);
 		Die();
-		Program.Do("click button_home_gameover");
+		string line = Program.Do("click button_home_gameover");
+		Assert.Contains("timescale=1 ", line);
+		Assert.DoesNotContain("button_hell", line);
 		Assert.Equal(3, Pref("HasBeenInstalledBefore"));
 		Assert.Contains("cbShowAd(Game Over)", Host.Log);
 		Assert.True(Shown("start_menu"));
