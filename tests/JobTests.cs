@@ -71,10 +71,26 @@ public class JobTests
 		Assert.Equal(((int)(Scenes.Spawner.score / 100)).ToString(), Scenes.Spawner.distance.text);
 		Rigidbody2D debris = Debris(debrisType.normal).First().rigidbody2D;
 		Assert.True(debris.transform.position.x > 0 && debris.velocity.x <= -3);
+		DebrisSpawner spawner = Scenes.Spawner;
+		for (int i = 0; i < 3; i++)
+		{
+			float height = spawner.spawnPoints[spawner.batchSpawnPoints[spawner.currBatchSpawnPoint]].transform.position.y;
+			spawner.spawnIntervals = 0;
+			Program.Frame();
+			Assert.InRange(Debris(debrisType.normal).Last().transform.position.y, height - 1.01f, height + 1.01f);
+		}
 
-		Scenes.Spawner.score = 1001;
+		spawner.type = DebrisSpawnerType.Tutorial;
+		Program.Frame();
+		spawner.soundSource.Stop();
+		Program.Frame();
+		Assert.Equal("TUTORIAL", spawner.distance.text);
+		Assert.False(spawner.soundSource.isPlaying);
+		spawner.type = DebrisSpawnerType.Normal;
+
+		spawner.score = 1001;
 		Program.Run(0.05f);
-		Assert.Equal(1, Scenes.Spawner.currentPhase);
+		Assert.Equal(1, spawner.currentPhase);
 	}
 
 	[Fact]

@@ -247,7 +247,7 @@ public class NativeCodeBridge : MonoBehaviour
 
 	public static void Android_GenericFunctions(string message)
 	{
-		plugin.pluginObject.Call("genericFunctions", string.Empty);
+		plugin.pluginObject.Call("genericFunctions", message);
 	}
 
 	/*

@@ -54,7 +54,7 @@ public class Debris : MonoBehaviour {
 		if ((pos.x < -150 || pos.y > Screen.height + 50 || pos.y < -50)) {
 			if(type != debrisType.rare) {
 				if(type == debrisType.credits) {
-					Destroy(creditText);
+					Destroy(creditText.gameObject);
 				}
 				// Destroy is deferred to the end of the frame, so the dodge counting below still
 				// runs in this frame.

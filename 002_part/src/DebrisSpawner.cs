@@ -146,7 +146,7 @@ public class DebrisSpawner : MonoBehaviour {
 				
 			// The text and tick sound update only when the whole-unit distance changes, once per
 			// 100 score.
-			if(mathScore != distance.text) { 
+			if(mathScore != gameOverScore.text) { 
 				if(!cheatMode)
 				distance.text = mathScore;
 				
@@ -192,7 +192,7 @@ public class DebrisSpawner : MonoBehaviour {
 	
 	void Spawn() {
 		if(spawnIntervals <= 0) {
-			RandomizeMyPosition(batchSpawnPoints[currBatchSpawnPoint]);
+			RandomizeMyPosition(spawnPoints[batchSpawnPoints[currBatchSpawnPoint]]);
 			
 			//Spawn Debris and push it away from us slightly
 			GameObject obj = (GameObject)Instantiate(ChooseDebris(), transform.position, transform.rotation);
@@ -332,7 +332,7 @@ public class DebrisSpawner : MonoBehaviour {
 					else			
 						meteorSpawn.transform.position = new Vector3(transform.position.x, transform.position.y, 1.0f);
 					
-					int randomYVelocity = UnityEngine.Random.Range(-1, 1);
+					int randomYVelocity = UnityEngine.Random.Range(-1, 2);
 					
 					int randomXVelocity = UnityEngine.Random.Range(-9, -5);
 					
@@ -392,7 +392,7 @@ public class DebrisSpawner : MonoBehaviour {
 				if(chanceToSpawn <= mineChanceToSpawn) {
 					RandomizeMyPosition(0);
 					
-					int randomMine = UnityEngine.Random.Range(0, mines.Length-1);
+					int randomMine = UnityEngine.Random.Range(0, mines.Length);
 					
 					GameObject meteorSpawn = (GameObject)Instantiate(mines[randomMine], transform.position, transform.rotation);
 					

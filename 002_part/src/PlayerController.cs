@@ -202,8 +202,6 @@ public class PlayerController : MonoBehaviour {
 
 				int s = PlayerPrefs.GetInt ("ExtinguisherBoosted") + 1;
 				PlayerPrefs.SetInt ("ExtinguisherBoosted", s);
-				
-				UpdateStats();
 			} 
 
 			if (debriSpawner.type != DebrisSpawnerType.Credits) {
@@ -218,6 +216,7 @@ public class PlayerController : MonoBehaviour {
 				} else if (fireExtinguishers <= 0 && extinguisherCharge == 1) {
 					extinguisherCharge = 0;
 				}
+				UpdateStats();
 			}
 		}
 	}
@@ -232,8 +231,6 @@ public class PlayerController : MonoBehaviour {
 				
 				int s = PlayerPrefs.GetInt ("ExtinguisherBoosted") + 1;
 				PlayerPrefs.SetInt ("ExtinguisherBoosted", s);
-				
-				UpdateStats();
 			} 
 
 			if (debriSpawner.type != DebrisSpawnerType.Credits) {
@@ -245,6 +242,7 @@ public class PlayerController : MonoBehaviour {
 				} else if (fireExtinguishers <= 0 && extinguisherCharge == 1) {
 					extinguisherCharge = 0;
 				}
+				UpdateStats();
 			}
 		}
 	}

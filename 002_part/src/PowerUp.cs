@@ -29,9 +29,8 @@ public class PowerUp : MonoBehaviour {
 		AnimateGlow ();
 		CapsuleHandling ();
 		
-		// Compares a world position against screen pixel sizes, so the vertical bounds scale with
-		// the screen resolution.
-		if (pos.x < -20 || pos.y > Screen.height + 50 || pos.y < -50) {
+		// x is in world units; the vertical bounds are 50 screen pixels past the top or bottom edge.
+		if (pos.x < -20 || Camera.main.WorldToScreenPoint(pos).y > Screen.height + 50 || Camera.main.WorldToScreenPoint(pos).y < -50) {
 			Destroy(gameObject);
 		}
 	}
@@ -79,13 +78,13 @@ public class PowerUp : MonoBehaviour {
 				AchievementsiOSToAndroidMap.SubmitAchievement ("com.lanverel.ohmygravity.omg_grabbedmoonrox", "100");
 			}
 			
-			// Once 50 rox are reached the counter stops growing. Below that it is capped at
-			// 100000.
+			// The achievement comes once 50 rox are collected; the counter is capped at 100000.
 			if (PlayerPrefs.GetInt ("RoxCollected") >= 50 &&
 			    PlayerPrefs.GetInt ("AchievedProspector") == 0) {
 				PlayerPrefs.SetInt ("AchievedProspector", 1);
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_collected50moonrox", "100");
-			} else if (PlayerPrefs.GetInt ("RoxCollected") < 100000) {
+			}
+			if (PlayerPrefs.GetInt ("RoxCollected") < 100000) {
 				int roxCollected = PlayerPrefs.GetInt ("RoxCollected") + 1;
 				PlayerPrefs.SetInt ("RoxCollected", roxCollected);
 			}
