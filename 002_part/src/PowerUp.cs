@@ -30,7 +30,8 @@ public class PowerUp : MonoBehaviour {
 		CapsuleHandling ();
 		
 		// x is in world units; the vertical bounds are 50 screen pixels past the top or bottom edge.
-		if (pos.x < -20 || Camera.main.WorldToScreenPoint(pos).y > Screen.height + 50 || Camera.main.WorldToScreenPoint(pos).y < -50) {
+		float screenY = Camera.main.WorldToScreenPoint(pos).y;
+		if (pos.x < -20 || screenY > Screen.height + 50 || screenY < -50) {
 			Destroy(gameObject);
 		}
 	}
