@@ -354,13 +354,13 @@ public class DebrisSpawner : MonoBehaviour {
 	}
 	
 	void RandomizeMyPosition(GameObject spawnPoint) {
-		float objectRange = Camera.main.WorldToScreenPoint(spawnPoint.transform.position).y;
+		float spawnPointY = Camera.main.WorldToScreenPoint(spawnPoint.transform.position).y;
 		// The offset is up to a tenth of the screen height above or below the spawn point.
 		int randomRange = UnityEngine.Random.Range(-(Screen.height / 10), (Screen.height / 10));
 	
 		Vector2 ScreenVector = Camera.main.WorldToScreenPoint(spawnPoint.transform.position);
 	
-		ScreenVector = new Vector2(ScreenVector.x, (objectRange + randomRange));
+		ScreenVector = new Vector2(ScreenVector.x, (spawnPointY + randomRange));
 	
 		transform.position = Camera.main.ScreenToWorldPoint(ScreenVector);
 		
@@ -394,9 +394,9 @@ public class DebrisSpawner : MonoBehaviour {
 					
 					int randomMine = UnityEngine.Random.Range(0, mines.Length);
 					
-					GameObject meteorSpawn = (GameObject)Instantiate(mines[randomMine], transform.position, transform.rotation);
+					GameObject mineSpawn = (GameObject)Instantiate(mines[randomMine], transform.position, transform.rotation);
 					
-					meteorSpawn.transform.Rotate(new Vector3(0, 0, UnityEngine.Random.Range(0, 359)));
+					mineSpawn.transform.Rotate(new Vector3(0, 0, UnityEngine.Random.Range(0, 359)));
 					
 					float randomYVelocity = UnityEngine.Random.Range(-0.5f, 0.05f);
 					
@@ -404,7 +404,7 @@ public class DebrisSpawner : MonoBehaviour {
 					// always -2.
 					int randomXVelocity = UnityEngine.Random.Range(-2, -3);
 					
-					meteorSpawn.rigidbody2D.velocity = new Vector2(randomXVelocity, randomYVelocity);
+					mineSpawn.rigidbody2D.velocity = new Vector2(randomXVelocity, randomYVelocity);
 					
 					// After a spawn, the wait is 2 to 4 seconds whatever the mode, while a failed
 					// roll in HellMode waits 1 second.

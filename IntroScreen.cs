@@ -9,11 +9,11 @@ public class IntroScreen : MonoBehaviour {
 	void Start () 
 	{
 		NativeCodeBridge.Init();
-		StartCoroutine(ShowLevelClearScreen());
+		StartCoroutine(LoadNextSceneAfterWait());
 	}
 	
 	/// PRIVATE ///
-	IEnumerator ShowLevelClearScreen () 
+	IEnumerator LoadNextSceneAfterWait () 
 	{
 		yield return new WaitForSeconds(waitTime);
 		Application.LoadLevel(sceneToLoadNext);

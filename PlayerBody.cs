@@ -91,17 +91,17 @@ public class PlayerBody : MonoBehaviour {
 
 		// Update Achievements //
 		
-		int achievedCount = PlayerPrefs.GetInt("AchievedAngularMomentum");
-		if (achievedCount == 0)
+		int deathCount = PlayerPrefs.GetInt("AchievedAngularMomentum");
+		if (deathCount == 0)
 			AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_felltoearth","100");
-		else if (achievedCount == 49)
+		else if (deathCount == 49)
 			if (PlayerPrefs.GetInt("AchievedGlassHelmet") == 0)
 			{	
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_died50times","100");
 				PlayerPrefs.SetInt("AchievedGlassHelmet",1);
 			}
 		
-		PlayerPrefs.SetInt("AchievedAngularMomentum",achievedCount+1);
+		PlayerPrefs.SetInt("AchievedAngularMomentum",deathCount+1);
 		
 		gameOver.SetActive(true);
 		audio.Stop();

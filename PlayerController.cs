@@ -428,19 +428,19 @@ public class PlayerController : MonoBehaviour {
 			jumpMultiplier = pressTime / 0.2f;
 
 			if (pressTime > 0.2 && debriSpawner.type != DebrisSpawnerType.Credits) {
-				Vector2 relayPosition = Input.mousePosition;
+				Vector2 currentMousePos = Input.mousePosition;
 				
 				if (Mathf.Abs (Input.mousePosition.y - previousMousePos.y) < 20.0f) {
 					Jump ();
-				} else if (relayPosition.y > previousMousePos.y && Mathf.Abs (relayPosition.y - previousMousePos.y) >= 50.0f && isAllowedToBoost) {
+				} else if (currentMousePos.y > previousMousePos.y && Mathf.Abs (currentMousePos.y - previousMousePos.y) >= 50.0f && isAllowedToBoost) {
 					if (!player.GetComponent<PlayerBody>().isDead && playerYpos < Screen.height - Screen.height / 6) {
 						BoostUp ();
 					}
-				} else if (relayPosition.y < previousMousePos.y && Mathf.Abs (relayPosition.y - previousMousePos.y) >= 50.0f && isAllowedToBoost) {
+				} else if (currentMousePos.y < previousMousePos.y && Mathf.Abs (currentMousePos.y - previousMousePos.y) >= 50.0f && isAllowedToBoost) {
 					BoostDown ();
 				}
 				
-				previousMousePos = relayPosition;
+				previousMousePos = currentMousePos;
 				pressTime = 0.0f;
 				jumpMultiplier = pressTime / 0.2f;
 				isHolding = false;
@@ -464,7 +464,7 @@ public class PlayerController : MonoBehaviour {
 
 	void LetGo() {
 		if (started && debriSpawner.type != DebrisSpawnerType.Credits) {
-			Vector2 relayPosition = Input.mousePosition;
+			Vector2 currentMousePos = Input.mousePosition;
 			
 			// While paused with the tap prompt showing, a release only resumes the game and fires
 			// no action.
@@ -474,16 +474,16 @@ public class PlayerController : MonoBehaviour {
 			} else {
 				// Under 20 pixels of movement counts as a tap. Boosts need at least 50 pixels, so
 				// a movement of 20 to 49 pixels does nothing.
-				if (Mathf.Abs (relayPosition.y - previousMousePos.y) < 20.0f) {
+				if (Mathf.Abs (currentMousePos.y - previousMousePos.y) < 20.0f) {
 					if (!player.GetComponent<PlayerBody>().isDead && isHolding) {
 						Jump ();
 					}
-				} else if (relayPosition.y > previousMousePos.y && Mathf.Abs (relayPosition.y - previousMousePos.y) >= 50.0f && isAllowedToBoost && isHolding) {
+				} else if (currentMousePos.y > previousMousePos.y && Mathf.Abs (currentMousePos.y - previousMousePos.y) >= 50.0f && isAllowedToBoost && isHolding) {
 					
 					if (!player.GetComponent<PlayerBody>().isDead && playerYpos < Screen.height - Screen.height / 6) {
 						BoostUp ();
 					}
-				} else if (relayPosition.y < previousMousePos.y && Mathf.Abs (relayPosition.y - previousMousePos.y) >= 50.0f && isAllowedToBoost && isHolding) {
+				} else if (currentMousePos.y < previousMousePos.y && Mathf.Abs (currentMousePos.y - previousMousePos.y) >= 50.0f && isAllowedToBoost && isHolding) {
 					BoostDown ();
 				}
 				

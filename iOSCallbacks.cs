@@ -3,7 +3,7 @@ using UnityEngine;
 #endregion Using Statements
 
 /// <summary>
-/// io s callbacks.
+/// iOS callbacks.
 /// </summary>
 public class iOSCallbacks : MonoBehaviour 
 {
