@@ -147,8 +147,7 @@ public class GenericButton : MonoBehaviour {
 
 			if (PlayerPrefs.GetInt("NoAds") != 1 && transform.name == "button_home_gameover")
 				NativeCodeBridge.ShowAds("Game Over");
-			int installCount = PlayerPrefs.GetInt("HasBeenInstalledBefore") + 1;
-			PlayerPrefs.SetInt("HasBeenInstalledBefore", installCount);
+			PlayerPrefs.SetInt("HasBeenInstalledBefore", PlayerPrefs.GetInt("HasBeenInstalledBefore") + 1);
 			Application.LoadLevel(Application.loadedLevel);
 			NativeCodeBridge.LogFlurryEvent("HOME_BUTTON_PRESSED");
 		}

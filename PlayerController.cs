@@ -122,12 +122,12 @@ public class PlayerController : MonoBehaviour {
 
 	public void StartGame() {
 		// Shows the tutorial instead of starting. That happens on the first counted game for
-		// normal mode, or once the install counter reaches 14 for hell mode. The game itself stays
-		// unstarted until the tutorial flag is set.
+		// normal mode, or on game 14 (the one that unlocks it) for hell mode. The game itself
+		// stays unstarted until the tutorial flag is set.
 		if ((PlayerPrefs.GetInt ("HasBeenInstalledBefore") == 1
 		    && PlayerPrefs.GetInt ("HaveSeenNormalTutorial") == 0
 		    && debriSpawner.type == DebrisSpawnerType.Normal)
-		    || (PlayerPrefs.GetInt ("HasBeenInstalledBefore") == 14
+		    || (PlayerPrefs.GetInt ("HasBeenInstalledBefore") == GAME_COUNT_BEFORE_HELL_MODE + 1
 		    && PlayerPrefs.GetInt ("HaveSeenHellModeTutorial") == 0
 		    && debriSpawner.type == DebrisSpawnerType.HellMode)) {
 			tutorialMaster.isStarted = true;
@@ -200,8 +200,7 @@ public class PlayerController : MonoBehaviour {
 				playerBody.boostAnimTime = 1.0f;
 				isBoosting = true;
 
-				int s = PlayerPrefs.GetInt ("ExtinguisherBoosted") + 1;
-				PlayerPrefs.SetInt ("ExtinguisherBoosted", s);
+				PlayerPrefs.SetInt ("ExtinguisherBoosted", PlayerPrefs.GetInt ("ExtinguisherBoosted") + 1);
 			} 
 
 			if (debriSpawner.type != DebrisSpawnerType.Credits) {
@@ -229,8 +228,7 @@ public class PlayerController : MonoBehaviour {
 				isBoosting = true;
 				playerBody.boostAnimTime = 1.0f;
 				
-				int s = PlayerPrefs.GetInt ("ExtinguisherBoosted") + 1;
-				PlayerPrefs.SetInt ("ExtinguisherBoosted", s);
+				PlayerPrefs.SetInt ("ExtinguisherBoosted", PlayerPrefs.GetInt ("ExtinguisherBoosted") + 1);
 			} 
 
 			if (debriSpawner.type != DebrisSpawnerType.Credits) {
@@ -372,7 +370,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	public void SkipValues() {
-		PlayerPrefs.SetInt ("HasBeenInstalledBefore", 13);
+		PlayerPrefs.SetInt ("HasBeenInstalledBefore", GAME_COUNT_BEFORE_HELL_MODE);
 		PlayerPrefs.SetInt ("AchievedAngularMomentum", 48);
 		audioSourceNormal.time = 97.0f;
 	}

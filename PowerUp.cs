@@ -86,8 +86,7 @@ public class PowerUp : MonoBehaviour {
 				AchievementsiOSToAndroidMap.SubmitAchievement("com.lanverel.ohmygravity.omg_collected50moonrox", "100");
 			}
 			if (PlayerPrefs.GetInt ("RoxCollected") < 100000) {
-				int roxCollected = PlayerPrefs.GetInt ("RoxCollected") + 1;
-				PlayerPrefs.SetInt ("RoxCollected", roxCollected);
+				PlayerPrefs.SetInt ("RoxCollected", PlayerPrefs.GetInt ("RoxCollected") + 1);
 			}
 			
 			Destroy (gameObject);

@@ -127,7 +127,7 @@ public class PowerUpSpawner : MonoBehaviour {
 				RandomizeMyPosition();
 
 				GameObject powerUp = Instantiate( fireExtinguisher, transform.position, transform.rotation) as GameObject;
-				powerUp.transform.Rotate( new Vector3( 0f, 0f, (float) Random.Range( 0, 359 ) ) );
+				powerUp.transform.Rotate( new Vector3( 0f, 0f, Random.Range( 0, 359 ) ) );
 				float yVelocity = Random.Range(0f, 0f);
 				int xVelocity = Random.Range(-3, -4);
 				powerUp.rigidbody2D.velocity = new Vector2(xVelocity, yVelocity);
@@ -157,7 +157,7 @@ public class PowerUpSpawner : MonoBehaviour {
 				RandomizeMyPosition();
 				
 				GameObject spaceRoxGO = Instantiate( spaceRox, transform.position, transform.rotation) as GameObject;
-				spaceRoxGO.transform.Rotate( new Vector3( 0f, 0f, (float) Random.Range( 0, 359 ) ) );
+				spaceRoxGO.transform.Rotate( new Vector3( 0f, 0f, Random.Range( 0, 359 ) ) );
 				float yVelocity = Random.Range(0, 0);
 				int xVelocity = Random.Range(-3, -4);
 				spaceRoxGO.rigidbody2D.velocity = new Vector2(xVelocity, yVelocity);
