@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The rules the jobs rest on, related cases grouped.</summary>
+/// <summary>The rules the features rest on, related cases grouped.</summary>
 public class RuleTests
 {
 	const RuntimePlatform Android = RuntimePlatform.Android;

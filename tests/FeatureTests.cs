@@ -3,15 +3,15 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>One test a job of the design, through the example's scenes as the program runs them.</summary>
-public class JobTests
+/// <summary>One test a feature of the game, through the example's scenes as the program runs them.</summary>
+public class FeatureTests
 {
 	const RuntimePlatform Android = RuntimePlatform.Android, Editor = RuntimePlatform.WindowsEditor, Web = RuntimePlatform.WindowsWebPlayer;
 
 	static PlayerController Controller { get { return Scenes.Controller; } }
 
 	[Fact]
-	public void Job01_LaunchSpinsTheWheelThenLoadsTheGameAndStoresTheDefaults()
+	public void LaunchSpinsTheWheelThenLoadsTheGameAndStoresTheDefaults()
 	{
 		Fresh();
 		Program.Launch(Android);
@@ -27,7 +27,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job02_TheFirstGameShowsTheTutorialAndHellModeItsOwn()
+	public void TheFirstGameShowsTheTutorialAndHellModeItsOwn()
 	{
 		Launch(Android);
 		Program.Do("tap");
@@ -51,7 +51,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job03_TapStartsHopsCountSecondsAndDebrisComesFromTheRight()
+	public void TapStartsHopsCountSecondsAndDebrisComesFromTheRight()
 	{
 		Start(Android);
 		Assert.True(Controller.started);
@@ -94,7 +94,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job04_SwipesSpendChargesOpenSparesAndCountTowardRocketman()
+	public void SwipesSpendChargesOpenSparesAndCountTowardRocketman()
 	{
 		Start(Android, ("ExtinguisherBoosted", 149));
 		Program.Do("swipe up");
@@ -114,7 +114,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job05_DebrisKillsTimeStopsAndTheGameOverPanelShowsTheScore()
+	public void DebrisKillsTimeStopsAndTheGameOverPanelShowsTheScore()
 	{
 		Start(Android);
 		Program.Run(1);
@@ -133,7 +133,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job06_PickUpsAddAnExtinguisherARoxAndACapsuleRide()
+	public void PickUpsAddAnExtinguisherARoxAndACapsuleRide()
 	{
 		Start(Android);
 		PowerUpSpawner powerUps = Scenes.Spawner.GetComponent<PowerUpSpawner>();
@@ -158,7 +158,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job07_TheShopSellsACapsuleAndExtinguishersForRox()
+	public void TheShopSellsACapsuleAndExtinguishersForRox()
 	{
 		Launch(Android, Save(("SpaceRox", 11)));
 		Program.Do("click button_buycapsule");
@@ -181,7 +181,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job08_HellModeSwitchesTheSpawnerMusicColoursAndBestScore()
+	public void HellModeSwitchesTheSpawnerMusicColoursAndBestScore()
 	{
 		Launch(Android, Save(("HasBeenInstalledBefore", 15), ("HaveSeenHellModeTutorial", 1), ("BestScore", 500), ("BestHellScore", 900)));
 		Assert.False(Shown("hell_unlock_message"));
@@ -205,7 +205,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job09_HomeReloadsCountsTheGameAndAsksForAnAdUnlessNoAds()
+	public void HomeReloadsCountsTheGameAndAsksForAnAdUnlessNoAds()
 	{
 		Start(Android);
 		Die();
@@ -224,7 +224,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_PauseStopsTimeAndSoundAndATapResumesAtThePreviousSpeed()
+	public void PauseStopsTimeAndSoundAndATapResumesAtThePreviousSpeed()
 	{
 		Start(Android);
 		Time.timeScale = 2;
@@ -247,7 +247,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_CreditsFlyTheAstronautMidScreenPastTheNamesUntilATap()
+	public void CreditsFlyTheAstronautMidScreenPastTheNamesUntilATap()
 	{
 		Launch(Android, Save());
 		Program.Do("click button_credits");
@@ -263,7 +263,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_WrecksComeAfter30SecondsAndEachUnlocksItsAchievementOnce()
+	public void WrecksComeAfter30SecondsAndEachUnlocksItsAchievementOnce()
 	{
 		Start(Android);
 		Shield();
@@ -282,7 +282,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_MusicAndSoundTogglesAreSavedWithTheirSprites()
+	public void MusicAndSoundTogglesAreSavedWithTheirSprites()
 	{
 		Launch(Android, Save());
 		Program.Do("click button_settings");
@@ -303,7 +303,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job14_SettingsAndBackShowANewMessageAndGameCenterButtonsFollowSignIn()
+	public void SettingsAndBackShowANewMessageAndGameCenterButtonsFollowSignIn()
 	{
 		Launch(Android, Save());
 		SpriteRenderer message = GameObject.Find("random_message").GetComponent<SpriteRenderer>();
@@ -324,7 +324,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job15_ShareSendsTheBestToThePluginOrThePage()
+	public void ShareSendsTheBestToThePluginOrThePage()
 	{
 		Start(Android, ("BestScore", 4200));
 		Die();
@@ -342,7 +342,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job16_RateLeaderboardAndAchievementsOpenThroughThePlugin()
+	public void RateLeaderboardAndAchievementsOpenThroughThePlugin()
 	{
 		Launch(Android, Save());
 		Program.Do("click button_leaderboard");
@@ -358,7 +358,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job17_PurchasesGoToTheStoreAndOnlyItsAnswersPay()
+	public void PurchasesGoToTheStoreAndOnlyItsAnswersPay()
 	{
 		Launch(Android, Save());
 		Program.Do("click button_settings");
@@ -383,7 +383,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job18_AnalyticsEventsReachThePluginOnAndroidOnly()
+	public void AnalyticsEventsReachThePluginOnAndroidOnly()
 	{
 		Launch(Android, Save());
 		Program.Do("click button_tutorial");
@@ -402,7 +402,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job19_CheatsToggleObjectsAndTheEditorKeys()
+	public void CheatsToggleObjectsAndTheEditorKeys()
 	{
 		Launch(Editor, Save());
 		Program.Do("click button_cheat");
@@ -431,7 +431,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job20_TypingASecretWordShowsItsFaceInTheEditorOrWebPlayer()
+	public void TypingASecretWordShowsItsFaceInTheEditorOrWebPlayer()
 	{
 		foreach (RuntimePlatform platform in new[] { Editor, Web, Android })
 		{
@@ -445,7 +445,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job21_TheWebPlayerHasNoBoostsCountersPowerUpsOrTutorialAndSharesThroughThePage()
+	public void TheWebPlayerHasNoBoostsCountersPowerUpsOrTutorialAndSharesThroughThePage()
 	{
 		Launch(Web);
 		Assert.False(Shown("buttons_advanced") || Shown("hud_rox") || Shown("hud_extinguishers"));
