@@ -435,7 +435,7 @@ public class DebrisSpawner : MonoBehaviour {
 	
 	void HandleGameOver() {
 		if(type != DebrisSpawnerType.HellMode) {
-			if(score > highestScore) {			
+			if(score > PlayerPrefs.GetInt("BestScore")) {			
 				// The raw score is saved, not the displayed distance, so stored bests are 100
 				// times the shown value.
 				PlayerPrefs.SetInt("BestScore", (int)score);
@@ -443,7 +443,7 @@ public class DebrisSpawner : MonoBehaviour {
 			}
 		}
 		else if(type == DebrisSpawnerType.HellMode) {
-			if(score > highestHellScore) {			
+			if(score > PlayerPrefs.GetInt("BestHellScore")) {			
 				PlayerPrefs.SetInt("BestHellScore", (int)score);
 				highestHellScore = (int)score;
 			}

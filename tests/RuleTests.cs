@@ -158,6 +158,13 @@ public class RuleTests
 		Die();
 		Assert.Equal(300, Pref("BestScore"));
 		Assert.Contains("gplayLeaderboardSubmitScore(YOUR_PLAY_GAMES_LEADERBOARD_ID, 3)", Host.Log);
+
+		// A whole score, already shown as the best, when the player dies.
+		Start(Android, ("BestScore", 50));
+		Scenes.Spawner.score = 5000 - 100f * Time.deltaTime;
+		Program.Frame();
+		Die();
+		Assert.Equal(5000, Pref("BestScore"));
 	}
 
 	[Fact]
